@@ -78,12 +78,10 @@ public class Activator : MonoBehaviour
         UpdateObjects();
     }
 
-    /// <summary>
-    /// Unlike Activate and Deactivate, Toggle ignores PermanentlyTurnOff here, but UpdateObjects
-    /// then returns early, so only On flips.
-    /// </summary>
     public void Toggle()
     {
+        if (PermanentlyTurnOff) return;
+
         On = !On;
 
         UpdateObjects();

@@ -2,6 +2,7 @@
 // game's components, frames run, and trigger messages sent as Unity's physics would.
 using System;
 using UnityEngine;
+using UnityEngine.Events;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -35,8 +36,24 @@ public abstract class EngineTest
         Run();
     }
 
-    protected static void Send(Component target, string message, Component other)
+    protected static Collider2D Collider(Component c) => c.GetComponent<Collider2D>() ?? c.gameObject.AddComponent<Collider2D>();
+
+    protected static SpriteRenderer Sprite(Component c) => c.GetComponent<SpriteRenderer>() ?? c.gameObject.AddComponent<SpriteRenderer>();
+
+    protected static void Send(Component target, string message, Component other) => target.gameObject.SendMessage(message, Collider(other));
+
+    // A fireball flies into the target, as Unity's physics would report it.
+    protected static void Hit(Component target)
     {
-        target.gameObject.SendMessage(message, other.GetComponent<Collider2D>() ?? other.gameObject.AddComponent<Collider2D>());
+        var fireball = Make<Fireball>("Fireball");
+        fireball.Sprite = fireball.transform;
+        fireball.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(Collider(target)));
+    }
+
+    protected static UnityEvent Event(UnityAction action)
+    {
+        var e = new UnityEvent();
+        e.AddListener(action);
+        return e;
     }
 }

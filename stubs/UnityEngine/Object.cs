@@ -11,6 +11,7 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
+        internal bool dying;
 
         public string name { get; set; }
 
