@@ -3,6 +3,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -48,6 +49,13 @@ public abstract class EngineTest
         var fireball = Make<Fireball>("Fireball");
         fireball.Sprite = fireball.transform;
         fireball.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(Collider(target)));
+    }
+
+    protected static FadeToBlack Fade()
+    {
+        var fade = Make<FadeToBlack>();
+        fade.gameObject.AddComponent<Image>();
+        return fade;
     }
 
     protected static UnityEvent Event(UnityAction action)

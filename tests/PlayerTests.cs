@@ -1,0 +1,243 @@
+using UnityEngine;
+using Xunit;
+
+public class PlayerTests : EngineTest
+{
+    static PlayerController Player()
+    {
+        var player = Make<PlayerController>("Player");
+        player.Speed = new Vector2(10, 10);
+        player.gameObject.AddComponent<Rigidbody2D>();
+        player.animator = player.gameObject.AddComponent<Animator>();
+        return player;
+    }
+
+    static GameObject Prefab()
+    {
+        var fireball = Make<Fireball>("Fireball");
+        fireball.gameObject.IsPrefab = true;
+        fireball.Lifespan = 30;
+        fireball.Sprite = new GameObject("sprite").transform;
+        fireball.Sprite.SetParent(fireball.transform);
+        return fireball.gameObject;
+    }
+
+    static Fireball[] Fireballs() => System.Array.ConvertAll(Object.FindObjectsOfType(typeof(Fireball), false), f => (Fireball)f);
+
+    [Fact]
+    public void PlayerMovesByTheAxesAndFacesAlongOneAxis()
+    {
+        var player = Player();
+        Run();
+        Input.SetAxis("Horizontal", 1);
+        Input.SetAxis("Vertical", 1);
+        Run(3);
+        Assert.Equal(1, player.CurrentSpeed, 4);
+        Assert.Equal(new Vector3(0, 1, 0), player.LastNonZeroDirection);
+        Assert.True(player.GetComponent<Rigidbody2D>().velocity.x > 0);
+        Assert.Equal(1, player.animator.GetFloat("speed"), 4);
+        Input.SetAxis("Vertical", 0.5f);
+        Run(3);
+        Assert.Equal(new Vector3(1, 0, 0), player.LastNonZeroDirection);
+        Input.SetAxis("Horizontal", 0);
+        Input.SetAxis("Vertical", 0);
+        Run(3);
+        Assert.Equal(0, player.CurrentSpeed);
+        Assert.Equal(new Vector3(1, 0, 0), player.LastNonZeroDirection);
+        Assert.Equal(1, player.animator.GetFloat("last_horizontal"));
+    }
+
+    [Fact]
+    public void RespawnFadesFromDeathColourToTheLastCheckpoint()
+    {
+        var fade = Fade();
+        fade.DeathColor = new Color(1, 0, 0, 1);
+        var player = Player();
+        player.DeathSound = player.gameObject.AddComponent<AudioSource>();
+        var checkpoint = Make<Collider2D>("Checkpoint");
+        checkpoint.transform.position = new Vector3(5, 0, 0);
+        Run();
+        Send(player, "OnTriggerEnter2D", checkpoint);
+        player.transform.position = new Vector3(9, 9, 0);
+        player.Respawn();
+        Assert.True(player.DeathSound.isPlaying);
+        Assert.Equal((0f, 1f), (Time.timeScale, fade.GetComponent<UnityEngine.UI.Image>().color.r));
+        for (int i = 0; i < 200 && player.transform.position != checkpoint.transform.position; i++)
+            Run();
+        Assert.Equal(checkpoint.transform.position, player.transform.position);
+        Assert.Equal((0f, 1f), (Time.timeScale, fade.GetComponent<UnityEngine.UI.Image>().color.a));
+        RunSeconds(2);
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void PromptShowsOnAnInteractableAndHidesOnLeavingOrAnUntaggedCollider()
+    {
+        var player = Player();
+        player.buttonHelp = Make<UnityEngine.UI.Image>();
+        Send(player, "OnTriggerEnter2D", Make<Collider2D>("Interactable"));
+        Assert.True(player.buttonHelp.gameObject.activeSelf);
+        Send(player, "OnTriggerExit2D", Make<Collider2D>());
+        Assert.False(player.buttonHelp.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void FootstepsFadeUpWhileMovingAndDownWhenStillOrPaused()
+    {
+        var steps = Make<Footsteps>();
+        steps.moving = Make<MovementBase>();
+        steps.sound = steps.gameObject.AddComponent<AudioSource>();
+        steps.sound.volume = 0;
+        Run();
+        steps.moving.CurrentSpeed = 1;
+        RunSeconds(0.6f);
+        Assert.Equal(0.3f, steps.sound.volume);
+        Time.timeScale = 0;
+        RunSeconds(1);
+        Assert.InRange(steps.sound.volume, 0, 0.05f);
+        Time.timeScale = 1;
+        RunSeconds(0.6f);
+        Assert.Equal(0.3f, steps.sound.volume);
+        steps.moving.CurrentSpeed = 0;
+        RunSeconds(0.6f);
+        Assert.Equal(0, steps.sound.volume);
+    }
+
+    [Fact]
+    public void PlayerShootsAlongItsFacingOnlyInItsRealmsAfterMovingUnpausedAndCooledDown()
+    {
+        var lantern = Make<Lantern>();
+        lantern.FireEnabled = true;
+        var player = Player();
+        var shooter = player.gameObject.AddComponent<PlayerFireballShooter>();
+        shooter.FireballPrefab = Prefab();
+        shooter.CanShootIn = new[] { Realm.Fire };
+        player.transform.position = new Vector3(3, 0, 0);
+        Run(40);
+        lantern.SetRealm(Realm.Fire);
+        Press("Fire");
+        Assert.Empty(Fireballs());
+        Input.SetAxis("Horizontal", -1);
+        Run(2);
+        Input.SetAxis("Horizontal", 0);
+        lantern.SetRealm(Realm.Basic);
+        Press("Fire");
+        Assert.Empty(Fireballs());
+        lantern.SetRealm(Realm.Fire);
+        Press("Fire");
+        var fireball = Assert.Single(Fireballs());
+        Assert.Equal(new Vector3(-1, 0, 0), fireball.ShootDirection);
+        Assert.True(fireball.transform.position.x < 3);
+        Press("Fire");
+        Time.timeScale = 0;
+        Press("Fire");
+        Time.timeScale = 1;
+        Assert.Single(Fireballs());
+        Run(30);
+        Press("Fire");
+        Assert.Single(Fireballs(), f => f != fireball);
+    }
+
+    [Fact]
+    public void GargoyleShootsAlongItsRightEveryRateFramesHeldBackByTheCooldown()
+    {
+        var gargoyle = Make<FireGargoyle>();
+        gargoyle.FireballPrefab = Prefab();
+        gargoyle.fireballCooldown = 0;
+        gargoyle.transform.right = new Vector3(0, 1, 0);
+        Run(10);
+        Assert.Equal(2, Fireballs().Length);
+        Assert.Equal(new Vector3(0, 1, 0), Fireballs()[0].ShootDirection);
+        gargoyle.fireballCooldown = 10;
+        Run(15);
+        Assert.Equal(2, Fireballs().Length);
+    }
+
+    [Fact]
+    public void FireballFliesSwaysDiesAfterItsLifespanAndHitsWhatItTouches()
+    {
+        var prefab = Prefab();
+        var fireball = Object.Instantiate(prefab).GetComponent<Fireball>();
+        fireball.ShootDirection = new Vector3(0, 2, 0);
+        Assert.NotSame(prefab.GetComponent<Fireball>().Sprite, fireball.Sprite);
+        Run(12);
+        Assert.Equal(1, fireball.transform.position.y, 3);
+        Assert.NotEqual(0, fireball.Sprite.localPosition.x);
+        Assert.Equal(0, fireball.Sprite.localPosition.y);
+        Run(18);
+        Assert.True(fireball == null);
+        var target = Make<OnHit>();
+        Hit(target);
+        Run();
+        Assert.True(target.On);
+        Assert.Empty(Fireballs());
+    }
+
+    [Fact]
+    public void FlamableObjectBurnsOnAHitAndATimedOneGoesOut()
+    {
+        var torch = Make<FlamableObject>();
+        torch.CountDown = 1;
+        var bonfire = Make<FlamableObject>();
+        bonfire.Timed = false;
+        Run();
+        Hit(torch);
+        Hit(bonfire);
+        RunSeconds(0.9f);
+        Assert.True(torch.On && bonfire.On);
+        RunSeconds(0.2f);
+        Assert.False(torch.On);
+        Assert.True(bonfire.On);
+    }
+
+    [Fact]
+    public void EnemyWalksTurnsBackOnWallsAndWhenStuckRespawnsThePlayerAndDiesByFire()
+    {
+        Fade();
+        var enemy = Make<Enemy>("Enemy");
+        enemy.animator = enemy.gameObject.AddComponent<Animator>();
+        enemy.Real = new GameObject("real");
+        enemy.Spirit = new GameObject("spirit");
+        enemy.DeathSound = enemy.gameObject.AddComponent<AudioSource>();
+        enemy.speed = 2;
+        Run(31);
+        Assert.InRange(enemy.transform.position.y, 0.9f, 1.1f);
+        Assert.Equal(1, enemy.animator.GetFloat("vertical_movement"));
+        var wall = Make<Collider2D>();
+        enemy.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(wall));
+        Assert.Equal(new Vector2(0, -2), enemy.GetComponent<Rigidbody2D>().velocity);
+        enemy.speed = 0;
+        RunSeconds(1);
+        Assert.Equal(1, enemy.animator.GetFloat("vertical_movement"));
+        enemy.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(Collider(Player())));
+        Assert.Equal(0, Time.timeScale);
+        enemy.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(Make<Collider2D>("Fireball")));
+        Assert.False(enemy.Real.activeSelf || enemy.Spirit.activeSelf);
+        Assert.True(enemy.isDead && enemy.DeathSound.isPlaying);
+    }
+
+    [Fact]
+    public void PatrolGoesBackAndForthOrRound()
+    {
+        foreach (var (pingPong, order) in new[] { (true, "1232101"), (false, "12301") })
+        {
+            var patrol = Make<PatrolAI>();
+            patrol.PingPong = pingPong;
+            patrol.Speed = 200;
+            patrol.MoveSpots = new Transform[4];
+            for (int i = 0; i < 4; i++)
+            {
+                patrol.MoveSpots[i] = new GameObject("spot").transform;
+                patrol.MoveSpots[i].position = new Vector3(i, 0, 0);
+            }
+            string visited = "";
+            foreach (char _ in order)
+            {
+                Engine.Frame(0.02f);
+                visited += patrol.transform.position.x;
+            }
+            Assert.Equal(order, visited);
+            Object.Destroy(patrol.gameObject);
+        }
+    }
+}
