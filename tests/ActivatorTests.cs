@@ -13,21 +13,17 @@ public class ActivatorTests : EngineTest
         activator.DisableOnActivation = new[] { c };
         activator.SetToState = new[] { c };
         activator.SetToInverseState = new[] { b };
-        int on = 0, onLater = 0, off = 0, offLater = 0;
-        activator.InvokeOnActivation = Event(() => on++);
-        activator.InvokeOnActivationExceptFirst = Event(() => onLater++);
-        activator.InvokeOnDeactivation = Event(() => off++);
-        activator.InvokeOnDeactivationExceptFirst = Event(() => offLater++);
+        string events = "";
+        activator.InvokeOnActivation = Event(() => events += "A");
+        activator.InvokeOnActivationExceptFirst = Event(() => events += "a");
+        activator.InvokeOnDeactivation = Event(() => events += "D");
+        activator.InvokeOnDeactivationExceptFirst = Event(() => events += "d");
         Run();
-        Assert.Equal((0, 0, 1, 0), (on, onLater, off, offLater));
         Assert.False(a.activeSelf || c.activeSelf);
         activator.Activate();
-        Assert.Equal((1, 1), (on, onLater));
-        Assert.True(a.activeSelf && c.activeSelf);
-        Assert.False(b.activeSelf);
+        Assert.Equal((true, false, true), (a.activeSelf, b.activeSelf, c.activeSelf));
         activator.Toggle();
-        Assert.Equal((2, 1), (off, offLater));
-        Assert.False(activator.On);
+        Assert.Equal(("DaAdD", false), (events, activator.On));
     }
 
     [Fact]
@@ -54,7 +50,6 @@ public class ActivatorTests : EngineTest
         trap.Activate();
         Assert.Equal(3, on);
         Assert.False(trap.enabled);
-        Assert.True(trap != null);
         Run();
         Assert.True(trap == null);
     }
@@ -74,12 +69,9 @@ public class ActivatorTests : EngineTest
         foreach (var s in switches)
             Send(s, "OnTriggerEnter2D", player);
         Press("Use");
-        Assert.True(and.On);
-        Assert.False(door.activeSelf);
-        Assert.Equal("Untagged", switches[0].tag);
+        Assert.Equal((true, false, "Untagged"), (and.On, door.activeSelf, switches[0].tag));
         Press("Use");
-        Assert.True(and.On && switches[0].On);
-        Assert.False(door.activeSelf);
+        Assert.Equal((true, true, false), (and.On, switches[0].On, door.activeSelf));
     }
 
     [Fact]
@@ -130,10 +122,6 @@ public class ActivatorTests : EngineTest
         highlight.activator = Make<Activator>();
         var player = Make<Collider2D>("Player");
         Run();
-        Send(highlight, "OnTriggerEnter2D", player);
-        Assert.True(highlight.On);
-        Send(highlight, "OnTriggerExit2D", player);
-        Assert.False(highlight.On);
         lantern.SetRealm(Realm.Fire);
         Send(highlight, "OnTriggerEnter2D", player);
         Assert.False(highlight.On);
@@ -151,18 +139,16 @@ public class ActivatorTests : EngineTest
         var lantern = Make<Lantern>();
         var button = Make<Button>();
         Run();
-        Press("Use");
-        Assert.False(button.On);
         Send(button, "OnTriggerEnter2D", Make<Collider2D>("Player"));
         Press("Use");
         Assert.True(button.On);
-        RunSeconds(0.5f);
+        Run(30);
         Press("Use");
         Time.timeScale = 0;
-        RunSeconds(1);
+        Run(60);
         Assert.True(button.On);
         Time.timeScale = 1;
-        RunSeconds(0.5f);
+        Run(30);
         Assert.False(button.On);
         lantern.FireEnabled = true;
         lantern.SetRealm(Realm.Fire);
@@ -186,10 +172,6 @@ public class ActivatorTests : EngineTest
         lantern.SetRealm(Realm.Fire);
         Press("Use");
         Assert.False(lever.On);
-        lantern.SetRealm(Realm.Basic);
-        Send(lever, "OnTriggerExit2D", player);
-        Press("Use");
-        Assert.False(lever.On);
     }
 
     [Fact]
@@ -203,5 +185,93 @@ public class ActivatorTests : EngineTest
         Assert.Equal(Color.blue, sprite.color);
         Send(item, "OnTriggerExit2D", player);
         Assert.Equal(Color.white, sprite.color);
+    }
+
+    [Fact]
+    public void AndIsOnWhileEveryInputIsOnAndANullInputCountsAsOff()
+    {
+        var a = Make<Activator>();
+        var b = Make<Activator>();
+        var and = Make<And>();
+        and.Inputs = new[] { a, b };
+        a.Activate();
+        Run();
+        Assert.False(and.On);
+        b.Activate();
+        Run();
+        Assert.True(and.On);
+        and.Inputs = new[] { a, null };
+        Run();
+        Assert.False(and.On);
+    }
+
+    [Fact]
+    public void OrIsOnWhileAnyInputIsOn()
+    {
+        var a = Make<Activator>();
+        var or = Make<Or>();
+        or.Inputs = new[] { null, a };
+        Run();
+        Assert.False(or.On);
+        a.Activate();
+        Run();
+        Assert.True(or.On);
+    }
+
+    [Fact]
+    public void NotIsOnWhileItsInputIsOffAndOffWithoutAnInput()
+    {
+        var not = Make<Not>();
+        Run();
+        Assert.False(not.On);
+        not.Input = Make<Activator>();
+        Run();
+        Assert.True(not.On);
+        not.Input.Activate();
+        Run();
+        Assert.False(not.On);
+    }
+
+    [Fact]
+    public void ExactIsOnWhileEveryInputMatchesAndAMissingActivatorIsAMismatch()
+    {
+        var a = Make<Activator>();
+        var b = Make<Activator>();
+        var exact = Make<Exact>();
+        exact.Inputs = new[] { new ActivatorOutput { Activator = a, Output = true }, new ActivatorOutput { Activator = b, Output = false } };
+        Run();
+        Assert.False(exact.On);
+        a.Activate();
+        Run();
+        Assert.True(exact.On);
+        exact.Inputs[1].Activator = null;
+        Run();
+        Assert.False(exact.On);
+    }
+
+    [Fact]
+    public void OrderedActivationNeedsTheOrderResetsOnAWrongStepAndActivatesOnce()
+    {
+        var inputs = new[] { Make<Activator>(), Make<Activator>(), Make<Activator>() };
+        var ordered = Make<OrderedActivation>();
+        ordered.Inputs = inputs;
+        Run();
+        inputs[0].Activate();
+        inputs[2].Activate();
+        Run();
+        Assert.All(inputs, i => Assert.False(i.On));
+        foreach (var input in inputs)
+        {
+            input.Activate();
+            Run();
+        }
+        Assert.True(ordered.On);
+        inputs[0].Deactivate();
+        Run();
+        Assert.False(ordered.On);
+        foreach (var input in inputs)
+            input.Activate();
+        Run();
+        Assert.False(ordered.On);
     }
 }

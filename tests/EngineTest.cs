@@ -1,6 +1,4 @@
-// The one test helper: a clean engine and clean progress for each test, objects made from the
-// game's components, frames run, and trigger messages sent as Unity's physics would.
-using System;
+// The one test helper: a clean engine and progress for each test, objects, frames and messages.
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -23,13 +21,12 @@ public abstract class EngineTest
         return new GameObject(typeof(T).Name) { tag = tag }.AddComponent<T>();
     }
 
+    // Frames of 1/60 s.
     protected static void Run(int frames = 1)
     {
         for (int i = 0; i < frames; i++)
             Engine.Frame();
     }
-
-    protected static void RunSeconds(float seconds) => Run((int)Math.Ceiling(seconds * 60));
 
     protected static void Press(string button)
     {
@@ -43,7 +40,7 @@ public abstract class EngineTest
 
     protected static void Send(Component target, string message, Component other) => target.gameObject.SendMessage(message, Collider(other));
 
-    // A fireball flies into the target, as Unity's physics would report it.
+    // A fireball flies into the target.
     protected static void Hit(Component target)
     {
         var fireball = Make<Fireball>("Fireball");

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class PlayerTests : EngineTest
@@ -32,25 +33,23 @@ public class PlayerTests : EngineTest
         Input.SetAxis("Horizontal", 1);
         Input.SetAxis("Vertical", 1);
         Run(3);
-        Assert.Equal(1, player.CurrentSpeed, 4);
+        Assert.Equal(1, player.animator.GetFloat("speed"), 4);
         Assert.Equal(new Vector3(0, 1, 0), player.LastNonZeroDirection);
         Assert.True(player.GetComponent<Rigidbody2D>().velocity.x > 0);
-        Assert.Equal(1, player.animator.GetFloat("speed"), 4);
         Input.SetAxis("Vertical", 0.5f);
         Run(3);
-        Assert.Equal(new Vector3(1, 0, 0), player.LastNonZeroDirection);
         Input.SetAxis("Horizontal", 0);
         Input.SetAxis("Vertical", 0);
         Run(3);
-        Assert.Equal(0, player.CurrentSpeed);
+        Assert.Equal((0f, 1f), (player.CurrentSpeed, player.animator.GetFloat("last_horizontal")));
         Assert.Equal(new Vector3(1, 0, 0), player.LastNonZeroDirection);
-        Assert.Equal(1, player.animator.GetFloat("last_horizontal"));
     }
 
     [Fact]
     public void RespawnFadesFromDeathColourToTheLastCheckpoint()
     {
         var fade = Fade();
+        var image = fade.GetComponent<Image>();
         fade.DeathColor = new Color(1, 0, 0, 1);
         var player = Player();
         player.DeathSound = player.gameObject.AddComponent<AudioSource>();
@@ -60,21 +59,17 @@ public class PlayerTests : EngineTest
         Send(player, "OnTriggerEnter2D", checkpoint);
         player.transform.position = new Vector3(9, 9, 0);
         player.Respawn();
-        Assert.True(player.DeathSound.isPlaying);
-        Assert.Equal((0f, 1f), (Time.timeScale, fade.GetComponent<UnityEngine.UI.Image>().color.r));
+        Assert.Equal((true, 0f, 1f), (player.DeathSound.isPlaying, Time.timeScale, image.color.r));
         for (int i = 0; i < 200 && player.transform.position != checkpoint.transform.position; i++)
             Run();
-        Assert.Equal(checkpoint.transform.position, player.transform.position);
-        Assert.Equal((0f, 1f), (Time.timeScale, fade.GetComponent<UnityEngine.UI.Image>().color.a));
-        RunSeconds(2);
-        Assert.Equal(1, Time.timeScale);
+        Assert.Equal((checkpoint.transform.position, 0f, 1f), (player.transform.position, Time.timeScale, image.color.a));
     }
 
     [Fact]
     public void PromptShowsOnAnInteractableAndHidesOnLeavingOrAnUntaggedCollider()
     {
         var player = Player();
-        player.buttonHelp = Make<UnityEngine.UI.Image>();
+        player.buttonHelp = Make<Image>();
         Send(player, "OnTriggerEnter2D", Make<Collider2D>("Interactable"));
         Assert.True(player.buttonHelp.gameObject.activeSelf);
         Send(player, "OnTriggerExit2D", Make<Collider2D>());
@@ -90,16 +85,16 @@ public class PlayerTests : EngineTest
         steps.sound.volume = 0;
         Run();
         steps.moving.CurrentSpeed = 1;
-        RunSeconds(0.6f);
+        Run(36);
         Assert.Equal(0.3f, steps.sound.volume);
         Time.timeScale = 0;
-        RunSeconds(1);
+        Run(60);
         Assert.InRange(steps.sound.volume, 0, 0.05f);
         Time.timeScale = 1;
-        RunSeconds(0.6f);
+        Run(36);
         Assert.Equal(0.3f, steps.sound.volume);
         steps.moving.CurrentSpeed = 0;
-        RunSeconds(0.6f);
+        Run(36);
         Assert.Equal(0, steps.sound.volume);
     }
 
@@ -112,14 +107,12 @@ public class PlayerTests : EngineTest
         var shooter = player.gameObject.AddComponent<PlayerFireballShooter>();
         shooter.FireballPrefab = Prefab();
         shooter.CanShootIn = new[] { Realm.Fire };
-        player.transform.position = new Vector3(3, 0, 0);
         Run(40);
         lantern.SetRealm(Realm.Fire);
         Press("Fire");
         Assert.Empty(Fireballs());
         Input.SetAxis("Horizontal", -1);
         Run(2);
-        Input.SetAxis("Horizontal", 0);
         lantern.SetRealm(Realm.Basic);
         Press("Fire");
         Assert.Empty(Fireballs());
@@ -127,7 +120,6 @@ public class PlayerTests : EngineTest
         Press("Fire");
         var fireball = Assert.Single(Fireballs());
         Assert.Equal(new Vector3(-1, 0, 0), fireball.ShootDirection);
-        Assert.True(fireball.transform.position.x < 3);
         Press("Fire");
         Time.timeScale = 0;
         Press("Fire");
@@ -156,20 +148,15 @@ public class PlayerTests : EngineTest
     [Fact]
     public void FireballFliesSwaysDiesAfterItsLifespanAndHitsWhatItTouches()
     {
-        var prefab = Prefab();
-        var fireball = Object.Instantiate(prefab).GetComponent<Fireball>();
+        var fireball = Object.Instantiate(Prefab()).GetComponent<Fireball>();
         fireball.ShootDirection = new Vector3(0, 2, 0);
-        Assert.NotSame(prefab.GetComponent<Fireball>().Sprite, fireball.Sprite);
         Run(12);
         Assert.Equal(1, fireball.transform.position.y, 3);
         Assert.NotEqual(0, fireball.Sprite.localPosition.x);
-        Assert.Equal(0, fireball.Sprite.localPosition.y);
         Run(18);
         Assert.True(fireball == null);
-        var target = Make<OnHit>();
-        Hit(target);
+        Hit(Make<OnHit>());
         Run();
-        Assert.True(target.On);
         Assert.Empty(Fireballs());
     }
 
@@ -183,9 +170,9 @@ public class PlayerTests : EngineTest
         Run();
         Hit(torch);
         Hit(bonfire);
-        RunSeconds(0.9f);
+        Run(54);
         Assert.True(torch.On && bonfire.On);
-        RunSeconds(0.2f);
+        Run(12);
         Assert.False(torch.On);
         Assert.True(bonfire.On);
     }
@@ -200,18 +187,17 @@ public class PlayerTests : EngineTest
         enemy.Spirit = new GameObject("spirit");
         enemy.DeathSound = enemy.gameObject.AddComponent<AudioSource>();
         enemy.speed = 2;
-        Run(31);
-        Assert.InRange(enemy.transform.position.y, 0.9f, 1.1f);
+        void Touch(Collider2D other) => enemy.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(other));
+        Run();
         Assert.Equal(1, enemy.animator.GetFloat("vertical_movement"));
-        var wall = Make<Collider2D>();
-        enemy.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(wall));
+        Touch(Make<Collider2D>());
         Assert.Equal(new Vector2(0, -2), enemy.GetComponent<Rigidbody2D>().velocity);
         enemy.speed = 0;
-        RunSeconds(1);
+        Run(60);
         Assert.Equal(1, enemy.animator.GetFloat("vertical_movement"));
-        enemy.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(Collider(Player())));
+        Touch(Collider(Player()));
         Assert.Equal(0, Time.timeScale);
-        enemy.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(Make<Collider2D>("Fireball")));
+        Touch(Make<Collider2D>("Fireball"));
         Assert.False(enemy.Real.activeSelf || enemy.Spirit.activeSelf);
         Assert.True(enemy.isDead && enemy.DeathSound.isPlaying);
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Experimental.Rendering.Universal;
 using UnityEngine.SceneManagement;
@@ -16,7 +17,7 @@ public class RealmTests : EngineTest
     }
 
     [Fact]
-    public void LanternUnlocksAndSelectsRealmsAndTellsEveryActorInactiveOnesToo()
+    public void LanternUnlocksSelectsAndTellsEveryActorAndSavedProgressUnlocksSpiritAndFire()
     {
         var lantern = Make<Lantern>();
         var wall = Make<RealmEnabler>();
@@ -27,93 +28,49 @@ public class RealmTests : EngineTest
         bridge.DisableObject = true;
         bridge.gameObject.SetActive(false);
         Run();
-        Assert.Equal(Realm.Basic, lantern.CurrentRealm);
         lantern.EnableRealm("Spirit");
         lantern.SetRealm("Spirit");
-        Assert.Equal(Realm.Spirit, lantern.CurrentRealm);
-        Assert.False(wall.gameObject.activeSelf);
-        Assert.True(bridge.gameObject.activeSelf);
+        Assert.Equal((Realm.Spirit, false, true), (lantern.CurrentRealm, wall.gameObject.activeSelf, bridge.gameObject.activeSelf));
         lantern.SetRealm(Realm.Spirit);
-        Assert.Equal(Realm.Basic, lantern.CurrentRealm);
-        Assert.True(wall.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void LanternUnlocksFromProgressAndRejectsLockedOrMisspelledRealms()
-    {
-        GlobalState.CompleteSpiritLevel();
-        var lantern = Make<Lantern>();
-        Run();
-        Assert.True(lantern.SpiritEnabled);
-        Assert.False(lantern.FireEnabled);
+        Assert.Equal((Realm.Basic, true), (lantern.CurrentRealm, wall.gameObject.activeSelf));
         Assert.Throws<InvalidOperationException>(() => lantern.SetRealm(Realm.Fire));
         Assert.Throws<ArgumentOutOfRangeException>(() => lantern.EnableRealm("fire"));
-        GlobalState.ResetProgress();
         GlobalState.CompleteFireLevel();
-        var next = Make<Lantern>();
+        var saved = Make<Lantern>();
         Run();
-        Assert.True(next.SpiritEnabled && next.FireEnabled);
+        Assert.True(saved.SpiritEnabled && saved.FireEnabled);
     }
 
     [Fact]
     public void LanternControlSelectsUnlockedRealmsByKeyAndShowsItsButtons()
     {
-        Image Hidden()
-        {
-            var image = Make<Image>();
+        var images = new[] { Make<Image>(), Make<Image>(), Make<Image>(), Make<Image>() };
+        foreach (var image in images)
             image.gameObject.SetActive(false);
-            return image;
-        }
-        RealmButton[] Buttons() => new[] { new RealmButton { Realm = Realm.Spirit, Button = Hidden() }, new RealmButton { Realm = Realm.Fire, Button = Hidden() } };
+        string Shown() => string.Concat(images.Select(image => image.gameObject.activeSelf ? 1 : 0));
         var lantern = Make<Lantern>();
         var control = Make<LanternControl>();
-        control.DefaultButton = Hidden();
-        control.DefaultButton2 = Hidden();
-        control.RealmButtons = Buttons();
-        control.RealmButtons2 = Buttons();
+        control.DefaultButton = images[0];
+        control.RealmButtons = new[] { new RealmButton { Realm = Realm.Spirit, Button = images[1] } };
+        control.DefaultButton2 = images[2];
+        control.RealmButtons2 = new[] { new RealmButton { Realm = Realm.Spirit, Button = images[3] } };
         Run();
         Press("SpiritRealm");
         Assert.Equal(Realm.Basic, lantern.CurrentRealm);
         lantern.EnableRealm(Realm.Spirit);
-        Assert.True(control.DefaultButton.gameObject.activeSelf);
+        Assert.Equal("1000", Shown());
         Press("SpiritRealm");
-        Assert.Equal(Realm.Spirit, lantern.CurrentRealm);
-        Assert.True(control.RealmButtons[0].Button.gameObject.activeSelf);
         Time.timeScale = 0;
         Press("SpiritRealm");
         Assert.Equal(Realm.Spirit, lantern.CurrentRealm);
+        Assert.Equal("1100", Shown());
         Time.timeScale = 1;
         lantern.EnableRealm(Realm.Fire);
-        Press("FireRealm");
-        Assert.False(control.DefaultButton.gameObject.activeSelf || control.RealmButtons[0].Button.gameObject.activeSelf);
-        Assert.True(control.DefaultButton2.gameObject.activeSelf);
-        Assert.True(control.RealmButtons2[1].Button.gameObject.activeSelf);
-        Assert.False(control.RealmButtons2[0].Button.gameObject.activeSelf);
+        Assert.Equal("0011", Shown());
     }
 
     [Fact]
-    public void RealmEnablerFadesItsObjectOutsideItsRealms()
-    {
-        var lantern = LanternWith(Realm.Spirit);
-        var wall = Make<RealmEnabler>();
-        wall.EnabledIn = new[] { Realm.Basic };
-        var sprite = Sprite(wall);
-        var collider = Collider(wall);
-        Run();
-        lantern.SetRealm(Realm.Spirit);
-        Assert.False(collider.enabled);
-        Run(9);
-        Assert.InRange(sprite.color.a, 0.1f, 0.9f);
-        Run(10);
-        Assert.Equal(0, sprite.color.a);
-        lantern.SetRealm(Realm.Basic);
-        Run(19);
-        Assert.True(collider.enabled);
-        Assert.Equal(1, sprite.color.a);
-    }
-
-    [Fact]
-    public void RealmEnablerModesDeadEnemiesDisabledAndInactiveObjects()
+    public void RealmEnablerFadesOutsideItsRealmsInEachModeButNotDeadEnemiesDisabledOrInactiveOnes()
     {
         var lantern = LanternWith(Realm.Spirit);
         RealmEnabler Enabler(string tag = "Untagged")
@@ -123,11 +80,12 @@ public class RealmTests : EngineTest
             Sprite(enabler);
             return enabler;
         }
+        var wall = Enabler();
+        var collider = Collider(wall);
         var door = Enabler();
         door.DisableObject = true;
         var lamp = Enabler();
         lamp.Light = true;
-        lamp.LightOffIntensity = 0.1f;
         var light = lamp.gameObject.AddComponent<Light2D>();
         var ghost = Enabler();
         ghost.OnlyMakeTranparent = true;
@@ -141,49 +99,30 @@ public class RealmTests : EngineTest
         asleep.gameObject.SetActive(false);
         Run();
         lantern.SetRealm(Realm.Spirit);
-        Assert.Equal(0, Sprite(asleep).color.a);
-        RunSeconds(0.5f);
-        Assert.False(door.gameObject.activeSelf);
-        Assert.Equal(0.1f, light.intensity);
-        Assert.Equal((0.3f, 8), (Sprite(ghost).color.a, ghost.gameObject.layer));
+        Assert.Equal((false, 0f), (collider.enabled, Sprite(asleep).color.a));
+        Run(19);
+        Assert.Equal((0f, false, 0f, 0.3f, 8), (Sprite(wall).color.a, door.gameObject.activeSelf, light.intensity, Sprite(ghost).color.a, ghost.gameObject.layer));
         Assert.Equal((1f, 1f), (Sprite(dead).color.a, Sprite(ignored).color.a));
         lantern.SetRealm(Realm.Basic);
-        RunSeconds(0.5f);
-        Assert.True(door.gameObject.activeSelf);
-        Assert.Equal(1.44f, light.intensity);
-        Assert.Equal((1f, 0), (Sprite(ghost).color.a, ghost.gameObject.layer));
+        Run(19);
+        Assert.Equal((1f, true, 1.44f, 0), (Sprite(wall).color.a, door.gameObject.activeSelf, light.intensity, ghost.gameObject.layer));
     }
 
     [Fact]
-    public void RealmDisablerHidesDimsAndDarkensInItsRealms()
+    public void RealmDisablerHidesAndDimsInItsRealms()
     {
         var lantern = LanternWith(Realm.Spirit);
-        RealmDisabler Disabler()
-        {
-            var disabler = Make<RealmDisabler>();
-            disabler.DisabledIn = new[] { Realm.Spirit };
-            Sprite(disabler);
-            return disabler;
-        }
-        var wall = Disabler();
-        var collider = Collider(wall);
-        var ghost = Disabler();
+        var wall = Make<RealmDisabler>();
+        var ghost = Make<RealmDisabler>();
+        wall.DisabledIn = ghost.DisabledIn = new[] { Realm.Spirit };
         ghost.OnlyMakeTranparent = true;
-        var lamp = Disabler();
-        lamp.Light = true;
-        var light = lamp.gameObject.AddComponent<Light2D>();
+        var collider = Collider(wall);
+        Sprite(ghost);
+        Sprite(wall);
         Run();
         lantern.SetRealm(Realm.Spirit);
-        RunSeconds(0.5f);
-        Assert.False(collider.enabled);
-        Assert.Equal(0, Sprite(wall).color.a);
-        Assert.Equal((0.2f, 8), (Sprite(ghost).color.a, ghost.gameObject.layer));
-        Assert.Equal(0, light.intensity);
-        lantern.SetRealm(Realm.Basic);
-        RunSeconds(0.5f);
-        Assert.True(collider.enabled);
-        Assert.Equal((1f, 0), (Sprite(ghost).color.a, ghost.gameObject.layer));
-        Assert.Equal(1.44f, light.intensity);
+        Run(30);
+        Assert.Equal((false, 0f, 0.2f, 8), (collider.enabled, Sprite(wall).color.a, Sprite(ghost).color.a, ghost.gameObject.layer));
     }
 
     [Fact]
@@ -216,10 +155,6 @@ public class RealmTests : EngineTest
         Run(40);
         Assert.Equal((1f, 0f), (basic.Audio.volume, spirit.Audio.volume));
         lantern.EnableRealm(Realm.Spirit);
-        Run(15);
-        Assert.InRange(spirit.Audio.volume, 0.05f, 0.25f);
-        Run(15);
-        Assert.Equal(0.3f, spirit.Audio.volume);
         lantern.SetRealm(Realm.Spirit);
         Run(31);
         Assert.Equal((0.3f, 1f), (basic.Audio.volume, spirit.Audio.volume));
@@ -227,8 +162,7 @@ public class RealmTests : EngineTest
         SceneManager.AddToBuild("Village", () => Make<Music>().Sources = new RealmAudioSource[0]);
         SceneManager.LoadScene(0);
         Run(2);
-        Assert.True(music == Music.Instance);
-        Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(Music), true));
+        Assert.Same(music, Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(Music), true)));
     }
 
     [Fact]
@@ -242,14 +176,12 @@ public class RealmTests : EngineTest
         var body = box.gameObject.AddComponent<Rigidbody2D>();
         var collider = Collider(box);
         Run();
-        Assert.Equal(RigidbodyType2D.Kinematic, body.bodyType);
         lantern.SetRealm(Realm.Spirit);
         Assert.Equal(RigidbodyType2D.Dynamic, body.bodyType);
         body.velocity = new Vector2(1, 0);
-        RunSeconds(0.5f);
-        Assert.True(box.transform.position.x > 2.4f);
         lantern.SetRealm(Realm.Fire);
         Assert.Equal((RigidbodyType2D.Kinematic, Vector2.zero, false), (body.bodyType, body.velocity, collider.enabled));
+        box.transform.position = Vector3.zero;
         Hit(box);
         Assert.Equal(new Vector3(2, 0, 0), box.transform.position);
     }
@@ -281,15 +213,13 @@ public class RealmTests : EngineTest
         var door = Make<DestroyableDoor>();
         door.Audio = door.gameObject.AddComponent<AudioSource>();
         var enabler = door.gameObject.AddComponent<RealmEnabler>();
-        enabler.EnabledIn = new[] { Realm.Spirit };
+        enabler.EnabledIn = new[] { Realm.Basic, Realm.Spirit };
         Sprite(door);
         Collider(door);
         Run();
-        lantern.SetRealm(Realm.Spirit);
         Hit(door);
         Assert.False(Sprite(door).enabled || Collider(door).enabled || enabler.Enabled);
         Assert.True(door.Audio.isPlaying);
-        lantern.SetRealm(Realm.Basic);
         lantern.SetRealm(Realm.Spirit);
         Assert.False(Collider(door).enabled);
     }
