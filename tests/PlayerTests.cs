@@ -57,7 +57,6 @@ public class PlayerTests : EngineTest
         checkpoint.transform.position = new Vector3(5, 0, 0);
         Run();
         Send(player, "OnTriggerEnter2D", checkpoint);
-        player.transform.position = new Vector3(9, 9, 0);
         player.Respawn();
         Assert.Equal((true, 0f, 1f), (player.DeathSound.isPlaying, Time.timeScale, image.color.r));
         for (int i = 0; i < 200 && player.transform.position != checkpoint.transform.position; i++)
@@ -223,7 +222,6 @@ public class PlayerTests : EngineTest
                 visited += patrol.transform.position.x;
             }
             Assert.Equal(order, visited);
-            Object.Destroy(patrol.gameObject);
         }
     }
 }

@@ -64,7 +64,6 @@ public class RealmTests : EngineTest
         Press("SpiritRealm");
         Assert.Equal(Realm.Spirit, lantern.CurrentRealm);
         Assert.Equal("1100", Shown());
-        Time.timeScale = 1;
         lantern.EnableRealm(Realm.Fire);
         Assert.Equal("0011", Shown());
     }
