@@ -9,6 +9,7 @@ public class SceneLoader : MonoBehaviour
         // Because the game might be on pause when the button is clicked,
         // we need to restore the time scale.
         Time.timeScale = 1f;
+        PauseMenu.ExitPauseMenu();
         // FadeToLevel takes a scene name, so the build path is reduced to its file name, e.g.
         // "Assets/Scenes/Level2.unity" becomes "Level2".
         FadeToBlack.current.FadeToLevel(System.IO.Path.GetFileNameWithoutExtension(SceneUtility.GetScenePathByBuildIndex(sceneNumber)));
@@ -20,6 +21,7 @@ public class SceneLoader : MonoBehaviour
         // Because the game might be on pause when the button is clicked,
         // we need to restore the time scale.
         Time.timeScale = 1f;
+        PauseMenu.ExitPauseMenu();
         // The next index is computed inside the callback, after the fade, from whichever scene is
         // active then.
         FadeToBlack.current.Fade(1f, () => SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1));
@@ -31,6 +33,7 @@ public class SceneLoader : MonoBehaviour
         // Because the game might be on pause when the button is clicked,
         // we need to restore the time scale.
         Time.timeScale = 1f;
+        PauseMenu.ExitPauseMenu();
         FadeToBlack.current.FadeToLevel(sceneName);
     }
 

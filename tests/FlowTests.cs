@@ -60,16 +60,14 @@ public class FlowTests : EngineTest
         PauseMenu.isMenuShown = true;
         Press("Submit");
         Assert.StartsWith("You walked among my dead", text.text);
-        PauseMenu.ExitPauseMenu();
-        Press("Submit");
-        Press("Submit");
-        Press("Submit");
         var (_, _, replay) = Dialogue("village_after_spirit", true);
         Run();
         Assert.False(replay[0].activeSelf);
         DoDialogue.ResetProgress();
         var (again, _, entered) = Dialogue("village_after_spirit", false);
         Run();
+        Send(again, "OnTriggerEnter2D", Make<Collider2D>());
+        Assert.False(entered[0].activeSelf);
         Send(again, "OnTriggerEnter2D", Make<Collider2D>("Player"));
         Assert.True(entered[0].activeSelf);
 
@@ -106,24 +104,24 @@ public class FlowTests : EngineTest
     public void MenuPlaysFromANewGameSwapsCreditsAndQuits()
     {
         Fade();
+        var box = Dialogue("village_start", true).Item3;
         var events = Make<EventSystem>();
         var menu = Make<MenuButtons>();
         GameObject play = new GameObject("play"), back = new GameObject("back");
         menu.MenuButtonsList = new[] { play };
         menu.CreditsButtonsList = new[] { menu.BackFromCredits = back };
         events.firstSelectedGameObject = play;
-        SceneManager.AddToBuild("Village", () => { });
+        SceneManager.AddToBuild("Village", () => box = Dialogue("village_start", true).Item3);
         Run();
         menu.ShowCredits();
         Assert.Equal((false, true, back), (play.activeSelf, back.activeSelf, events.currentSelectedGameObject));
         menu.HideCredits();
         Assert.Equal((true, false, play), (play.activeSelf, back.activeSelf, events.currentSelectedGameObject));
         GlobalState.CompleteFireLevel();
-        Time.timeScale = 0;
         menu.Play(0);
         Assert.Equal((false, 1f), (GlobalState.IsFireLevelCompleted, Time.timeScale));
         Run(120);
-        Assert.Equal("Village", SceneManager.GetActiveScene().name);
+        Assert.Equal(("Village", true), (SceneManager.GetActiveScene().name, box[0].activeSelf));
         menu.Quit();
         Assert.True(Application.HasQuit);
     }
@@ -135,7 +133,8 @@ public class FlowTests : EngineTest
         GameObject menu = new GameObject("menu"), settings = new GameObject("settings");
         pause.SetField("pauseMenu", menu);
         pause.SetField("settings", settings);
-        Run();
+        Fade();
+        SceneManager.AddToBuild("Village", () => Make<PauseMenu>().SetField("pauseMenu", new GameObject("menu")));
         Press("Pause");
         Assert.Equal((true, true, 0f), (menu.activeSelf, PauseMenu.isMenuShown, Time.timeScale));
         menu.SetActive(false);
@@ -144,8 +143,10 @@ public class FlowTests : EngineTest
         Press("Pause");
         Assert.Equal((false, false, 1f), (menu.activeSelf, PauseMenu.isMenuShown, Time.timeScale));
         Press("Pause");
-        PauseMenu.ExitPauseMenu();
-        Assert.False(PauseMenu.isMenuShown);
+        Make<SceneLoader>().Load(0);
+        Run(120);
+        Press("Pause");
+        Assert.Equal((true, 0f), (PauseMenu.isMenuShown, Time.timeScale));
     }
 
     [Fact]
@@ -164,7 +165,6 @@ public class FlowTests : EngineTest
         Fade();
         foreach (string name in new[] { "MainMenu", "Village", "Forest" })
             SceneManager.AddToBuild(name, () => { });
-        Run();
         Time.timeScale = 0;
         Make<SceneLoader>().Load(1);
         Assert.Equal(1, Time.timeScale);
@@ -213,7 +213,6 @@ public class FlowTests : EngineTest
         var handler = Make<CancelHandler>();
         int cancelled = 0;
         handler.ActionOnCancel = Event(() => cancelled++);
-        Run();
         Press("Cancel");
         events.SetSelectedGameObject(handler.gameObject);
         Press("Cancel");
@@ -226,7 +225,6 @@ public class FlowTests : EngineTest
         var events = Make<EventSystem>();
         Make<PreventDeselectionGroup>();
         var button = new GameObject("button");
-        Run();
         events.SetSelectedGameObject(button);
         Run();
         events.SetSelectedGameObject(null);
@@ -257,6 +255,7 @@ public class FlowTests : EngineTest
         var mirror = Make<SpriteMirroring>();
         mirror.source = Make<SpriteRenderer>();
         mirror.target = Make<SpriteRenderer>();
+        Run();
         mirror.source.sprite = new Sprite();
         Run();
         Assert.Same(mirror.source.sprite, mirror.target.sprite);
@@ -271,7 +270,6 @@ public class FlowTests : EngineTest
         var half = Make<SoundPlayer>();
         var onEnable = Make<SoundPlayerOnEnable>();
         string Playing() => string.Concat(new Component[] { now, later, half, onEnable }.Select(c => c.GetComponent<AudioSource>().isPlaying ? 1 : 0));
-        Run();
         now.PlaySound();
         later.PlaySound();
         half.PlaySoundDelayed();
