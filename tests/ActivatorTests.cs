@@ -32,7 +32,6 @@ public class ActivatorTests : EngineTest
         var activator = Make<Activator>();
         int on = 0;
         activator.InvokeOnActivation = Event(() => on++);
-        Run();
         activator.Activate();
         activator.Activate();
         Assert.Equal(1, on);
@@ -46,7 +45,6 @@ public class ActivatorTests : EngineTest
         var trap = Make<Activator>();
         trap.DisableWhenTriggered = trap.DestroyGameObjectWhenTriggered = true;
         trap.InvokeOnActivation = Event(() => on++);
-        Run();
         trap.Activate();
         Assert.Equal(3, on);
         Assert.False(trap.enabled);
@@ -64,7 +62,6 @@ public class ActivatorTests : EngineTest
         and.Inputs = switches;
         and.DisableInputsOnActivation = true;
         and.SetToInverseState = new[] { door };
-        Run();
         var player = Make<Collider2D>("Player");
         foreach (var s in switches)
             Send(s, "OnTriggerEnter2D", player);
@@ -79,7 +76,6 @@ public class ActivatorTests : EngineTest
     {
         var trigger = Make<OnTrigger>();
         var player = Make<Collider2D>("Player");
-        Run();
         Send(trigger, "OnTriggerEnter2D", Make<Collider2D>("Enemy"));
         Assert.False(trigger.On);
         Send(trigger, "OnTriggerEnter2D", player);
@@ -108,7 +104,6 @@ public class ActivatorTests : EngineTest
     public void OnHitTurnsOnWhenAFireballHitsIt()
     {
         var target = Make<OnHit>();
-        Run();
         Hit(target);
         Assert.True(target.On);
     }
@@ -128,6 +123,8 @@ public class ActivatorTests : EngineTest
         lantern.SetRealm(Realm.Basic);
         Send(highlight, "OnTriggerStay2D", player);
         Assert.True(highlight.On);
+        Send(highlight, "OnTriggerExit2D", player);
+        Assert.False(highlight.On);
         highlight.activator.PermanentlyTurnOff = true;
         Send(highlight, "OnTriggerStay2D", player);
         Assert.False(highlight.On);
@@ -138,7 +135,6 @@ public class ActivatorTests : EngineTest
     {
         var lantern = Make<Lantern>();
         var button = Make<Button>();
-        Run();
         Send(button, "OnTriggerEnter2D", Make<Collider2D>("Player"));
         Press("Use");
         Assert.True(button.On);
@@ -180,7 +176,6 @@ public class ActivatorTests : EngineTest
         var item = Make<Interactable>();
         var sprite = Sprite(item);
         var player = Make<Collider2D>("Player");
-        Run();
         Send(item, "OnTriggerEnter2D", player);
         Assert.Equal(Color.blue, sprite.color);
         Send(item, "OnTriggerExit2D", player);
@@ -211,11 +206,12 @@ public class ActivatorTests : EngineTest
         var a = Make<Activator>();
         var or = Make<Or>();
         or.Inputs = new[] { null, a };
-        Run();
-        Assert.False(or.On);
         a.Activate();
         Run();
         Assert.True(or.On);
+        a.Deactivate();
+        Run();
+        Assert.False(or.On);
     }
 
     [Fact]
@@ -255,7 +251,6 @@ public class ActivatorTests : EngineTest
         var inputs = new[] { Make<Activator>(), Make<Activator>(), Make<Activator>() };
         var ordered = Make<OrderedActivation>();
         ordered.Inputs = inputs;
-        Run();
         inputs[0].Activate();
         inputs[2].Activate();
         Run();

@@ -19,7 +19,6 @@ public class PlayerTests : EngineTest
         fireball.gameObject.IsPrefab = true;
         fireball.Lifespan = 30;
         fireball.Sprite = new GameObject("sprite").transform;
-        fireball.Sprite.SetParent(fireball.transform);
         return fireball.gameObject;
     }
 
@@ -29,7 +28,6 @@ public class PlayerTests : EngineTest
     public void PlayerMovesByTheAxesAndFacesAlongOneAxis()
     {
         var player = Player();
-        Run();
         Input.SetAxis("Horizontal", 1);
         Input.SetAxis("Vertical", 1);
         Run(3);
@@ -81,8 +79,6 @@ public class PlayerTests : EngineTest
         var steps = Make<Footsteps>();
         steps.moving = Make<MovementBase>();
         steps.sound = steps.gameObject.AddComponent<AudioSource>();
-        steps.sound.volume = 0;
-        Run();
         steps.moving.CurrentSpeed = 1;
         Run(36);
         Assert.Equal(0.3f, steps.sound.volume);
@@ -166,7 +162,6 @@ public class PlayerTests : EngineTest
         torch.CountDown = 1;
         var bonfire = Make<FlamableObject>();
         bonfire.Timed = false;
-        Run();
         Hit(torch);
         Hit(bonfire);
         Run(54);

@@ -60,12 +60,13 @@ public class RealmTests : EngineTest
         lantern.EnableRealm(Realm.Spirit);
         Assert.Equal("1000", Shown());
         Press("SpiritRealm");
-        Time.timeScale = 0;
-        Press("SpiritRealm");
-        Assert.Equal(Realm.Spirit, lantern.CurrentRealm);
         Assert.Equal("1100", Shown());
         lantern.EnableRealm(Realm.Fire);
         Assert.Equal("0011", Shown());
+        Press("FireRealm");
+        Time.timeScale = 0;
+        Press("SpiritRealm");
+        Assert.Equal(Realm.Fire, lantern.CurrentRealm);
     }
 
     [Fact]
