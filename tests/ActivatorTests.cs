@@ -111,8 +111,7 @@ public class ActivatorTests : EngineTest
     [Fact]
     public void HighlightIsLitWhileThePlayerIsInsideButNotInFireOrOncePermanentlyOff()
     {
-        var lantern = Make<Lantern>();
-        lantern.FireEnabled = true;
+        var lantern = LanternWith(Realm.Fire);
         var highlight = Make<HighlightingTrigger>();
         highlight.activator = Make<Activator>();
         var player = Make<Collider2D>("Player");
@@ -133,7 +132,7 @@ public class ActivatorTests : EngineTest
     [Fact]
     public void ButtonIsHeldForItsTimeOutOfGameTimeAndNotPressedInFire()
     {
-        var lantern = Make<Lantern>();
+        var lantern = LanternWith(Realm.Fire);
         var button = Make<Button>();
         Send(button, "OnTriggerEnter2D", Make<Collider2D>("Player"));
         Press("Use");
@@ -146,7 +145,6 @@ public class ActivatorTests : EngineTest
         Time.timeScale = 1;
         Run(30);
         Assert.False(button.On);
-        lantern.FireEnabled = true;
         lantern.SetRealm(Realm.Fire);
         Press("Use");
         Assert.False(button.On);
@@ -155,7 +153,7 @@ public class ActivatorTests : EngineTest
     [Fact]
     public void SwitchTogglesOnUseWhileThePlayerIsInsideButNotInFire()
     {
-        var lantern = Make<Lantern>();
+        var lantern = LanternWith(Realm.Fire);
         var lever = Make<Switch>();
         var player = Make<Collider2D>("Player");
         Run();
@@ -164,7 +162,6 @@ public class ActivatorTests : EngineTest
         Assert.True(lever.On);
         Press("Use");
         Assert.False(lever.On);
-        lantern.FireEnabled = true;
         lantern.SetRealm(Realm.Fire);
         Press("Use");
         Assert.False(lever.On);

@@ -21,6 +21,14 @@ public abstract class EngineTest
         return new GameObject(typeof(T).Name) { tag = tag }.AddComponent<T>();
     }
 
+    protected static Lantern LanternWith(params Realm[] unlocked)
+    {
+        var lantern = Make<Lantern>();
+        foreach (Realm realm in unlocked)
+            lantern.EnableRealm(realm);
+        return lantern;
+    }
+
     // Frames of 1/60 s.
     protected static void Run(int frames = 1)
     {

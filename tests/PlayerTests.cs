@@ -96,8 +96,7 @@ public class PlayerTests : EngineTest
     [Fact]
     public void PlayerShootsAlongItsFacingOnlyInItsRealmsAfterMovingUnpausedAndCooledDown()
     {
-        var lantern = Make<Lantern>();
-        lantern.FireEnabled = true;
+        var lantern = LanternWith(Realm.Fire);
         var player = Player();
         var shooter = player.gameObject.AddComponent<PlayerFireballShooter>();
         shooter.FireballPrefab = Prefab();

@@ -8,14 +8,6 @@ using Xunit;
 
 public class RealmTests : EngineTest
 {
-    static Lantern LanternWith(params Realm[] unlocked)
-    {
-        var lantern = Make<Lantern>();
-        foreach (Realm realm in unlocked)
-            lantern.EnableRealm(realm);
-        return lantern;
-    }
-
     [Fact]
     public void LanternUnlocksSelectsAndTellsEveryActorAndSavedProgressUnlocksSpiritAndFire()
     {
