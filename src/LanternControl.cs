@@ -65,15 +65,15 @@ public class LanternControl : RealmActor
 
     public override void RealmEnabled(Realm realm)
     {
-        // Resets to the first set on every unlock, then swaps to the second set only when the
-        // realm unlocked is Fire.
-        currentDefault = DefaultButton;
+        // Keeps the second set once Fire is unlocked, and swaps to it when the realm unlocked is Fire.
+        var fireUnlocked = Lantern.Instance.FireEnabled;
+        currentDefault = fireUnlocked ? DefaultButton2 : DefaultButton;
         currentDefault.gameObject.SetActive(true);
-        currentButtons = RealmButtons;
+        currentButtons = fireUnlocked ? RealmButtons2 : RealmButtons;
 
         if (realm == Realm.Fire)
         {
-            foreach (RealmButton realmButton in currentButtons)
+            foreach (RealmButton realmButton in RealmButtons)
                 realmButton.Button.gameObject.SetActive(false);
             DefaultButton.gameObject.SetActive(false);
 

@@ -54,6 +54,7 @@ public class RealmTests : EngineTest
         Press("SpiritRealm");
         Assert.Equal("1100", Shown());
         lantern.EnableRealm(Realm.Fire);
+        lantern.EnableRealm(Realm.Magic);
         Assert.Equal("0011", Shown());
         Press("FireRealm");
         Time.timeScale = 0;
