@@ -65,7 +65,7 @@ public class LanternControl : RealmActor
 
     public override void RealmEnabled(Realm realm)
     {
-        // Keeps the second set once Fire is unlocked, and swaps to it when the realm unlocked is Fire.
+        // Uses the second set once Fire is unlocked; unlocking Fire itself also hides the first set.
         var fireUnlocked = Lantern.Instance.FireEnabled;
         currentDefault = fireUnlocked ? DefaultButton2 : DefaultButton;
         currentDefault.gameObject.SetActive(true);
@@ -76,12 +76,6 @@ public class LanternControl : RealmActor
             foreach (RealmButton realmButton in RealmButtons)
                 realmButton.Button.gameObject.SetActive(false);
             DefaultButton.gameObject.SetActive(false);
-
-            DefaultButton2.gameObject.SetActive(true);
-
-            currentDefault = DefaultButton2;
-            currentButtons = RealmButtons2;
-            
         }
         // Reads CurrentRealm through the singleton, so this needs Lantern.Instance to be set.
         UpdateButtonColors(Lantern.Instance.CurrentRealm);
