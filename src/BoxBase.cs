@@ -34,12 +34,11 @@ public abstract class BoxBase : RealmActor, IHittable
             GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         }
 
-        // Despite its name this is true when the collider should be disabled in this realm.
-        bool colliderEnabled = ColliderDisabledIn.Contains(realm);
+        bool colliderDisabled = ColliderDisabledIn.Contains(realm);
 
         // A destroyed box keeps its collider off whatever realm is entered.
         if (!isDestroyed)
-            GetComponent<Collider2D>().enabled = !colliderEnabled;
+            GetComponent<Collider2D>().enabled = !colliderDisabled;
     }
 
     protected void ResetPosition()

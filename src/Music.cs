@@ -85,10 +85,9 @@ public class Music : RealmActor
         if (Lantern.Instance == null)
             return source.CurrentVolume;
         
-        Realm currentRealm = source.Realm;
-        if (!Lantern.Instance.CheckRealmEnabled(currentRealm))
+        if (!Lantern.Instance.CheckRealmEnabled(source.Realm))
             return source.DisabledVolume;
-        if (currentRealm == Lantern.Instance.CurrentRealm)
+        if (source.Realm == Lantern.Instance.CurrentRealm)
             return source.ActiveVolume;
         return source.EnabledVolume;
     }
