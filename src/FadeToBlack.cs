@@ -10,7 +10,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class FadeToBlack : MonoBehaviour
 {
-    Image renderer;
+    Image image;
     public float stepSize = 0.02f;
     public Color DeathColor;
 
@@ -31,7 +31,7 @@ public class FadeToBlack : MonoBehaviour
 
     void Start()
     {
-        renderer = GetComponent<Image>();
+        image = GetComponent<Image>();
     }
 
     public void Fade(float time = 1)
@@ -52,7 +52,7 @@ public class FadeToBlack : MonoBehaviour
     public void FadeDeath(Action inTheMiddle, float time = 1)
     {
         // Death fades start from DeathColor; normal fades keep the current colour.
-        renderer.color = DeathColor;
+        image.color = DeathColor;
         StartCoroutine(FadeCoroutine(time, inTheMiddle));
     }
 
@@ -63,13 +63,13 @@ public class FadeToBlack : MonoBehaviour
         // stepSize 0.02 there are about 51 steps over about one second per half.
         while (t <= 1f)
         {
-            renderer.color = new Color(renderer.color.r, renderer.color.g, renderer.color.b, t);
+            image.color = new Color(image.color.r, image.color.g, image.color.b, t);
             // Realtime waits keep the fade running while timeScale is 0, such as during dialogue.
             yield return new WaitForSecondsRealtime(time * stepSize);
             t += (stepSize / time);
         }
 
-        renderer.color = new Color(renderer.color.r, renderer.color.g, renderer.color.b, 1);
+        image.color = new Color(image.color.r, image.color.g, image.color.b, 1);
 
         // Runs at full opacity, so a scene load or respawn happens while the screen is covered.
         inTheMiddle();
@@ -77,13 +77,13 @@ public class FadeToBlack : MonoBehaviour
         t = 1;
         while (t >= 0f)
         {
-            renderer.color = new Color(renderer.color.r, renderer.color.g, renderer.color.b, t);
+            image.color = new Color(image.color.r, image.color.g, image.color.b, t);
             yield return new WaitForSecondsRealtime(time * stepSize);
             t -= (stepSize / time);
         }
 
         // Resets to transparent black, clearing DeathColor for the next fade.
-        renderer.color = new Color(0, 0, 0, 0);
+        image.color = new Color(0, 0, 0, 0);
 
         // Always resumes time at the end of a fade.
         Time.timeScale = 1;

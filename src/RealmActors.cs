@@ -132,21 +132,21 @@ public class RealmDisabler : RealmActor
             {
                 // Takes the first collider and sprite renderer in children, including inactive
                 // ones.
-                var c = GetComponentInChildren<Collider2D>(true);
+                var collider = GetComponentInChildren<Collider2D>(true);
                 var spriteRenderer = GetComponentInChildren<SpriteRenderer>(true);
-                if (c != null)
+                if (collider != null)
                 {
-                    c.enabled = false;
+                    collider.enabled = false;
                 }
                 ChangeColor(spriteRenderer, new Color(spriteRenderer.color.r, spriteRenderer.color.g, spriteRenderer.color.b, 0f));
             }
             else
             {
-                var c = GetComponentInChildren<Collider2D>(true);
+                var collider = GetComponentInChildren<Collider2D>(true);
                 var spriteRenderer = GetComponentInChildren<SpriteRenderer>(true);
-                if (c != null)
+                if (collider != null)
                 {
-                    c.enabled = true;
+                    collider.enabled = true;
                 }
                 ChangeColor(spriteRenderer, new Color(spriteRenderer.color.r, spriteRenderer.color.g, spriteRenderer.color.b, 1f));
             }

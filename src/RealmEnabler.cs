@@ -102,14 +102,14 @@ public class RealmEnabler : RealmActor
             if (!EnabledIn.Contains(realm))
             {
                 // Requires a SpriteRenderer on this object or a child, inactive ones included.
-                var image = GetComponentInChildren<SpriteRenderer>(true);
-                ChangeColor(image, new Color(image.color.r, image.color.g, image.color.b, alpha));
+                var spriteRenderer = GetComponentInChildren<SpriteRenderer>(true);
+                ChangeColor(spriteRenderer, new Color(spriteRenderer.color.r, spriteRenderer.color.g, spriteRenderer.color.b, alpha));
                 gameObject.layer = LayerMask.NameToLayer("SpiritPassable");
             }
             else
             {
-                var image = GetComponentInChildren<SpriteRenderer>(true);
-                ChangeColor(image, new Color(image.color.r, image.color.g, image.color.b, 1));
+                var spriteRenderer = GetComponentInChildren<SpriteRenderer>(true);
+                ChangeColor(spriteRenderer, new Color(spriteRenderer.color.r, spriteRenderer.color.g, spriteRenderer.color.b, 1));
                 gameObject.layer = LayerMask.NameToLayer("Default");
             }
             return;
@@ -120,24 +120,24 @@ public class RealmEnabler : RealmActor
         {
             // The collider is optional, but the SpriteRenderer is not.
             var collider = GetComponentInChildren<Collider2D>(true);
-            var image = GetComponentInChildren<SpriteRenderer>(true);
+            var spriteRenderer = GetComponentInChildren<SpriteRenderer>(true);
             if (collider != null)
             {
                 collider.enabled = false;
             }
             // Alpha 0 hides the sprite without deactivating the object, so it can still fade back
             // in.
-            ChangeColor(image, new Color(image.color.r, image.color.g, image.color.b, 0));
+            ChangeColor(spriteRenderer, new Color(spriteRenderer.color.r, spriteRenderer.color.g, spriteRenderer.color.b, 0));
         }
         else
         {
             var collider = GetComponentInChildren<Collider2D>(true);
-            var image = GetComponentInChildren<SpriteRenderer>(true);
+            var spriteRenderer = GetComponentInChildren<SpriteRenderer>(true);
             if (collider != null)
             {
                 collider.enabled = true;
             }
-            ChangeColor(image, new Color(image.color.r, image.color.g, image.color.b, 1));
+            ChangeColor(spriteRenderer, new Color(spriteRenderer.color.r, spriteRenderer.color.g, spriteRenderer.color.b, 1));
         }
     }
 

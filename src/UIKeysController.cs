@@ -15,11 +15,11 @@ public class UIKeysController : MonoBehaviour
     bool controllerConnected;
     private void Start()
     {
-        string[] temp = Input.GetJoystickNames();
+        string[] joystickNames = Input.GetJoystickNames();
         bool controllerConnected = false;
         // Only the first joystick entry is checked. An empty name counts as no controller, because
         // Unity can leave empty entries after a disconnect.
-        if (temp.Length > 0 && temp[0] != string.Empty)
+        if (joystickNames.Length > 0 && joystickNames[0] != string.Empty)
         {
             controllerConnected = true;
         }
@@ -42,9 +42,9 @@ public class UIKeysController : MonoBehaviour
     public void Update()
     {
         // Switch the prompt automatically when a controller is connected or disconnected
-        string[] temp = Input.GetJoystickNames();
+        string[] joystickNames = Input.GetJoystickNames();
         bool controllerConnected = false;
-        if (temp.Length > 0 && temp[0] != string.Empty)
+        if (joystickNames.Length > 0 && joystickNames[0] != string.Empty)
         {
             controllerConnected = true;
         }
