@@ -8,16 +8,16 @@ public class FireGargoyle : ShooterBase
     /// </summary>
     public int Rate = 5;
 
-    int reaload = 0;
+    int reload = 0;
     
     void Update()
     {
-        if(reaload <= 0)
+        if(reload <= 0)
         {
             Shoot();
-            reaload = Rate;
+            reload = Rate;
         }
-        reaload--;
+        reload--;
     }
 
     protected override Vector3 GetShootDirection()
