@@ -53,8 +53,6 @@ public class PlayerController : MovementBase
         // Facing updates only while moving, so idle keeps the last direction.
         if (CurrentSpeed > 0)
         {
-            movementX = movementDirection.x;
-            movementY = movementDirection.y;
             var x = movementX;
             var y = movementY;
             // Snaps to one axis with the larger part winning; ties go vertical, e.g. (0.5,0.5)
@@ -62,12 +60,12 @@ public class PlayerController : MovementBase
             if (Math.Abs(x) > Math.Abs(y))
             {
                 y = 0;
-                x = Math.Sign(x) * 1;
+                x = Math.Sign(x);
             }
             else
             {
                 x = 0;
-                y = Math.Sign(y) * 1;
+                y = Math.Sign(y);
             }
 
             LastNonZeroDirection = new Vector3(x, y, 0);

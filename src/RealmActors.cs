@@ -101,7 +101,7 @@ public class RealmDisabler : RealmActor
         {
             if (enemy == null)
             {
-                Debug.Log($"Something with the Enemy tag didn't provide an Enemy reference.");
+                Debug.Log("Something with the Enemy tag didn't provide an Enemy reference.");
                 return;
             }
             else if (enemy.isDead) 

@@ -3,7 +3,7 @@ using UnityEngine;
 public abstract class ShooterBase : MonoBehaviour
 {
     public GameObject FireballPrefab;
-    public Vector3 fireballShift = new Vector3(0f, 0f, 0f);
+    public Vector3 fireballShift = Vector3.zero;
     public float fireballCooldown = 0.5f;
     public Realm[] CanShootIn;
 
