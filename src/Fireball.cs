@@ -24,9 +24,9 @@ public class Fireball : MonoBehaviour
 
     void Update()
     {
-        float value = Time.deltaTime * Speed;
+        float distance = Time.deltaTime * Speed;
 
-        transform.Translate(ShootDirection.normalized * value);
+        transform.Translate(ShootDirection.normalized * distance);
 
         float x = offset * 40 + Time.time * WaveLength;
         // The sprite sways sideways, along the perpendicular of the shot direction, while the root

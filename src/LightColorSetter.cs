@@ -22,7 +22,8 @@ public class LightColorSetter : RealmActor
     public override void RealmChanged(Realm realm)
     {
         var light = GetComponent<Light2D>();
-        Color target = realm switch
+        // Stored in a field so the running fade reads the newest target.
+        NewColor = realm switch
         {
             Realm.Basic => Basic,
             Realm.Spirit => Spirit,
@@ -31,9 +32,7 @@ public class LightColorSetter : RealmActor
             Realm.Nature => Nature,
             _ => throw new ArgumentOutOfRangeException(nameof(realm), realm, null)
         };
-        // Stored in a field so the running fade reads the newest target.
-        NewColor = target;
-        if (!base.gameObject.activeInHierarchy)
+        if (!gameObject.activeInHierarchy)
         {
             light.color = NewColor;
         }
